@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StartGameHandler : MonoBehaviour
+{
+    public void StartGame()
+    {
+        GameManager.instance.StartGame();
+    }
+}
