@@ -39,7 +39,7 @@ public class BubbleSpawner : MonoBehaviour
     
     public void SpawnBubble(string text)
     {
-        if (GameManager.instance.isEnemySinging)
+        if (GameManager.instance.isEnemySinging || !GameManager.instance.isOn)
             return;
         Vector2 pos = new Vector2(Random.Range(spawnPos1.anchoredPosition.x, spawnPos2.anchoredPosition.x), Random.Range(spawnPos1.anchoredPosition.y, spawnPos2.anchoredPosition.y));
         var newBubble = Instantiate(bubblePf, Vector3.zero, Quaternion.identity, canvas.transform).GetComponent<Bubble>();
