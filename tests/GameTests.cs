@@ -114,7 +114,8 @@ public class GameTests
         Wait(2.5f);
         Submit("fin");
         Assert.False(AudioManager.instance.MusicLoop.isPlaying);
-        Assert.Contains("♪ MusicEnd", output.ToString());
+        Assert.Single(output.ToString().Split('\n'), line => line == "♪ MusicEnd");
+        Assert.Equal(2, game.songIndex);
         Assert.False(game.isOn);
         Assert.True(quit);
         Assert.Empty(Bubbles);

@@ -77,6 +77,8 @@ public class GameManager : MonoBehaviour
 
     public void PlayNextEstrofa()
     {
+        if (!isOn)
+            return;
         songIndex++;
         if (songIndex < enemySong.Length)
         {
