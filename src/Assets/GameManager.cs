@@ -120,30 +120,30 @@ public class GameManager : MonoBehaviour
             if (bubbleSpawner.remainingBubbles.Count > 0)
             {
                 Debug.Log("Quedan burbujas");
-                int badBub = 0;
+                int goodBub = 0;
                 for (int i = 0; i < bubbleSpawner.remainingKeywords.Count; i++)
                 {
                     for (int j = 0; j < bubbleSpawner.remainingBubbles.Count; j++)
                     {
                         if (bubbleSpawner.remainingKeywords[i].ToLower() == bubbleSpawner.remainingBubbles[j].bubbleText.text.ToLower())
-                            badBub++;
+                            goodBub++;
                     }
                 }
-                int goodBub = 0;
+                int badBub = 0;
                 for (int i = 0; i < bubbleSpawner.remainingBadwords.Count; i++)
                 {
                     for (int j = 0; j < bubbleSpawner.remainingBubbles.Count; j++)
                     {
                         if (bubbleSpawner.remainingBadwords[i].ToLower() == bubbleSpawner.remainingBubbles[j].bubbleText.text.ToLower())
-                            goodBub++;
+                            badBub++;
                     }
                 }
                 
                 Debug.Log("Burbujas: " + bubbleSpawner.remainingBubbles);
-                Debug.Log("Burbujas Buenas: " + badBub);
-                Debug.Log("Burbujas Malas: " + goodBub);
+                Debug.Log("Burbujas Buenas: " + goodBub);
+                Debug.Log("Burbujas Malas: " + badBub);
                 
-                if (badBub <= 0 && goodBub >= 1)
+                if (goodBub <= 0 && badBub >= 1)
                 {
                     Debug.Log("Eliminar Burbujas");
                     bubbleSpawner.DestroyAllBubbles();
